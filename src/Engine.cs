@@ -202,7 +202,9 @@ namespace Rollback_Changelist
             else {
 
                 System.Windows.Forms.MessageBox.Show("Unable to Log in", "Rollback Changelist");
-                System.Windows.Forms.Application.Exit();
+                // Ends the process here: after Application.Exit, frmMain_Load's next message box took
+                // the quit under Mono and left the program running with no window.
+                Environment.Exit(0);
             
             }
 
