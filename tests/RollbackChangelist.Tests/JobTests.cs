@@ -116,7 +116,7 @@ namespace RollbackChangelist.Tests
 
             Logger.SetPath(dir);
             Assert.Equal("", Config("<UserName>u</UserName>").getPasswordFromFile());
-            Assert.Contains("TestTrack password", File.ReadAllText(Path.Combine(dir, "SSCMMigrate.log")));
+            Assert.Contains("Error retrieving", File.ReadAllText(Path.Combine(dir, "SSCMMigrate.log")));
 
             File.Delete(Path.Combine(dir, "CMConfig.xml"));
             Assert.False(config.Exists());
