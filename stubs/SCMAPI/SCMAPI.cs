@@ -19,7 +19,7 @@ namespace Seapine.SurroundSCM.API
     {
         bool ok;
 
-        public SSCMResult(bool ok)
+        internal SSCMResult(bool ok)
         {
             this.ok = ok;
         }
