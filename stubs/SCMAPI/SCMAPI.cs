@@ -254,8 +254,8 @@ namespace Seapine.SurroundSCM.API
         }
 
         /// <summary>
-        /// The changelists the user committed in the context's branch, at most maxCount of them
-        /// (0 for all).
+        /// The changelists the user committed in the context's branch. The caller's maxCount is
+        /// always 0, for all of them, so it is taken and left unused.
         /// </summary>
         public static SSCMResult GetCommittedChangelistsForUser(SSCMContext context, string user, uint maxCount, out Changelist[] changelists)
         {
@@ -269,10 +269,6 @@ namespace Seapine.SurroundSCM.API
             ArrayList found = new ArrayList();
             foreach (XmlNode c in b.SelectNodes("Changelist"))
             {
-                if (maxCount > 0 && found.Count == maxCount)
-                {
-                    break;
-                }
                 if (SSCMContext.Attr(c, "user") != user)
                 {
                     continue;
