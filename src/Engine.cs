@@ -141,9 +141,9 @@ namespace Rollback_Changelist
                                     for (int k = 0; k < historyItems.Length; k++)
                                     {
                                         // RollBack writes its comment as "API Rollback for
-                                        // Changelist <name>.", so a match here marks the
+                                        // Changelist <name>.", so that comment here marks the
                                         // changelist as already rolled back.
-                                        if (historyItems[k].GetComment().Contains(list[i].GetName()))
+                                        if (historyItems[k].GetComment().Equals("API Rollback for Changelist " + list[i].GetName() + "."))
                                         {
                                             dr[4] = "Yes";
                                         }

@@ -75,9 +75,10 @@ namespace Rollback_Changelist
                 {
                     if (dgvCList.SelectedRows.Count > 0)
                     {
-                        // Cell 0 is the changelist name. The file list comes from Engine's cache,
-                        // with no server call.
-                        DataTable files = scmEngine.GetFiles(dgvCList.SelectedRows[0].Cells[0].Value.ToString()); 
+                        // Cell 0 is the changelist name, read from the row entered, since the
+                        // selection may not have moved to it yet. The file list comes from Engine's
+                        // cache, with no server call.
+                        DataTable files = scmEngine.GetFiles(dgvCList.Rows[e.RowIndex].Cells[0].Value.ToString()); 
  
                         dgvFiles.DataSource = files;
 
@@ -120,8 +121,8 @@ namespace Rollback_Changelist
                     if (result == DialogResult.Yes)
                     {
 
-                        // "Yes" is set only when a file's history comment contains this
-                        // changelist's name; otherwise the cell is empty and the test fails. This
+                        // "Yes" is set only when a file's history comment is this changelist's
+                        // rollback comment; otherwise the cell is empty and the test fails. This
                         // prompt is reached only after the mismatch warning is accepted.
                         if(dgvCList.SelectedRows[0].Cells[4].Value.Equals("Yes")){
 
