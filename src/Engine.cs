@@ -54,9 +54,8 @@ namespace Rollback_Changelist
 
             DataTable dt = new DataTable();
 
-            context = new SSCMContext();
             SSCMResult result = SSCMAPI.Connect(scmServer, scmPort, scmUser, scmPassword, out context);
-            // Must follow Connect, since the out parameter replaces the context created above.
+            // Must follow Connect, since its out parameter hands back a new context.
             SetContext();
             if (result.IsOk())
             {
@@ -103,8 +102,7 @@ namespace Rollback_Changelist
 
                         bool versionMismatch = false;
 
-                        ChangelistFile[] Files = new ChangelistFile[0];
-                        Files = list[i].GetFiles();
+                        ChangelistFile[] Files = list[i].GetFiles();
 
                         for (int j = 0; j < Files.Length; j++)
                         {
@@ -120,7 +118,7 @@ namespace Rollback_Changelist
                                 FileItem[4] = Files[j].GetVersion().ToString();
 
                                 //Current Version
-                                SSCMFile currentFile = new SSCMFile();
+                                SSCMFile currentFile;
                                 result = SSCMAPI.FileProperties(context, Files[j].GetRepository(), Files[j].GetName(),
                                 out currentFile);
 
@@ -132,7 +130,7 @@ namespace Rollback_Changelist
 
 
                                 //Check the file lineage for rollbacks.
-                                FileHistoryItem[] historyItems = new FileHistoryItem[0];
+                                FileHistoryItem[] historyItems;
 
                                 result = SSCMAPI.FileHistory(context, Files[j].GetRepository(), Files[j].GetName(), false, false, FileAction.CheckedIn, out historyItems);
 
@@ -247,8 +245,7 @@ namespace Rollback_Changelist
             }
 
             for(int i = 0; i < FileList.Count; i++) {
-                string[] fileList = new string[5];
-                fileList = (string[]) FileList[i];
+                string[] fileList = (string[]) FileList[i];
                 if (fileList[0] == changelistName)
                 {
                     DataRow dr = dt.NewRow();
@@ -279,15 +276,14 @@ namespace Rollback_Changelist
 
                 for (int i = 0; i < FileList.Count; i++)
                 {
-                    string[] fileList = new string[6];
-                    fileList = (string[])FileList[i];
+                    string[] fileList = (string[])FileList[i];
 
                     if (fileList[0] == changelistName)
                     {
                         // Branch and mainline must be set again after Connect hands back a new
                         // context.
                         SetContext();
-                        uint versionNumber = System.Convert.ToUInt16(fileList[4]);
+                        uint versionNumber = Convert.ToUInt16(fileList[4]);
                         // Rolls back to the version before the changelist's check-in. For example,
                         // version 7 restores version 6.
                         uint rollbackVersion = versionNumber - 1;

@@ -98,10 +98,6 @@ namespace Seapine.SurroundSCM.API
     {
         uint version;
 
-        public SSCMFile()
-        {
-        }
-
         internal SSCMFile(uint version)
         {
             this.version = version;
@@ -295,7 +291,7 @@ namespace Seapine.SurroundSCM.API
         /// </summary>
         public static SSCMResult FileProperties(SSCMContext context, string repository, string fileName, out SSCMFile file)
         {
-            file = new SSCMFile();
+            file = new SSCMFile(0);
             XmlNode f = context.GetFile(repository, fileName);
             if (f == null)
             {
