@@ -93,7 +93,7 @@ namespace Rollback_Changelist
                         
                         //Add the next row
 
-                        int cont = 0;
+                        int checkedInCount = 0;
 
                         DataRow dr = dt.NewRow();
                         dr[0] = list[i].GetName();
@@ -169,7 +169,7 @@ namespace Rollback_Changelist
                                 }
 
                                 FileList.Add(FileItem);
-                                cont++;
+                                checkedInCount++;
                             
                             }
 
@@ -185,7 +185,7 @@ namespace Rollback_Changelist
                         {
                             dr[3] = "true";
                         }
-                        if(cont > 0){
+                        if(checkedInCount > 0){
                             dt.Rows.Add(dr);
                         }
 
@@ -245,16 +245,16 @@ namespace Rollback_Changelist
             }
 
             for(int i = 0; i < FileList.Count; i++) {
-                string[] fileList = (string[]) FileList[i];
-                if (fileList[0] == changelistName)
+                string[] fileItem = (string[]) FileList[i];
+                if (fileItem[0] == changelistName)
                 {
                     DataRow dr = dt.NewRow();
-                    dr[0] = fileList[1];
-                    dr[1] = fileList[2];
-                    dr[2] = fileList[3];
-                    dr[3] = fileList[4];
-                    dr[4] = fileList[5];
-                    dr[5] = fileList[6];
+                    dr[0] = fileItem[1];
+                    dr[1] = fileItem[2];
+                    dr[2] = fileItem[3];
+                    dr[3] = fileItem[4];
+                    dr[4] = fileItem[5];
+                    dr[5] = fileItem[6];
                     dt.Rows.Add(dr);
                 }
             }
@@ -276,19 +276,19 @@ namespace Rollback_Changelist
 
                 for (int i = 0; i < FileList.Count; i++)
                 {
-                    string[] fileList = (string[])FileList[i];
+                    string[] fileItem = (string[])FileList[i];
 
-                    if (fileList[0] == changelistName)
+                    if (fileItem[0] == changelistName)
                     {
                         // Branch and mainline must be set again after Connect hands back a new
                         // context.
                         SetContext();
-                        uint versionNumber = Convert.ToUInt16(fileList[4]);
+                        uint versionNumber = Convert.ToUInt16(fileItem[4]);
                         // Rolls back to the version before the changelist's check-in. For example,
                         // version 7 restores version 6.
                         uint rollbackVersion = versionNumber - 1;
 
-                        SSCMResult result = SSCMAPI.RollbackFile(context, fileList[1], fileList[2], "API Rollback for Changelist " + fileList[0] + ".", rollbackVersion);
+                        SSCMResult result = SSCMAPI.RollbackFile(context, fileItem[1], fileItem[2], "API Rollback for Changelist " + fileItem[0] + ".", rollbackVersion);
 
                         // A failed file does not stop the loop, so the remaining files are still
                         // rolled back.

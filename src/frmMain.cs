@@ -107,7 +107,7 @@ namespace Rollback_Changelist
         {
             try
             {
-                String comment = "";
+                String rollbackError = "";
                 DialogResult result;
 
                 // Compared as text because Engine stores the flag as the strings "true" or
@@ -139,15 +139,15 @@ namespace Rollback_Changelist
                                 {
                                     // An empty string means every file rolled back; any other text
                                     // is the failure reason.
-                                    comment = scmEngine.RollBack(dgvCList.SelectedRows[0].Cells[0].Value.ToString());
+                                    rollbackError = scmEngine.RollBack(dgvCList.SelectedRows[0].Cells[0].Value.ToString());
 
-                                    if (comment.Equals(""))
+                                    if (rollbackError.Equals(""))
                                     {
                                         MessageBox.Show("File Rolled Back", "Rollback Changelist");
                                     }
                                     else
                                     {
-                                        MessageBox.Show("File was not Rolled Back." + comment);
+                                        MessageBox.Show("File was not Rolled Back." + rollbackError);
                                     }
                                 }
                             }
@@ -160,15 +160,15 @@ namespace Rollback_Changelist
 
                             if (result == DialogResult.Yes)
                             {
-                                comment = scmEngine.RollBack(dgvCList.SelectedRows[0].Cells[0].Value.ToString());
+                                rollbackError = scmEngine.RollBack(dgvCList.SelectedRows[0].Cells[0].Value.ToString());
 
-                                if (comment.Equals(""))
+                                if (rollbackError.Equals(""))
                                 {
                                     MessageBox.Show("File Rolled Back", "Rollback Changelist");
                                 }
                                 else
                                 {
-                                    MessageBox.Show("File was not Rolled Back." + comment);
+                                    MessageBox.Show("File was not Rolled Back." + rollbackError);
                                 }
                             }
 
@@ -182,15 +182,15 @@ namespace Rollback_Changelist
 
                     if (result == DialogResult.Yes)
                     {
-                        comment = scmEngine.RollBack(dgvCList.SelectedRows[0].Cells[0].Value.ToString());
+                        rollbackError = scmEngine.RollBack(dgvCList.SelectedRows[0].Cells[0].Value.ToString());
 
-                        if (comment.Equals(""))
+                        if (rollbackError.Equals(""))
                         {
                             MessageBox.Show("File Rolled Back", "Rollback Changelist");
                         }
                         else
                         {
-                            MessageBox.Show("File was not Rolled Back." + comment);
+                            MessageBox.Show("File was not Rolled Back." + rollbackError);
                         }
                     }
                 }
