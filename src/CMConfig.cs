@@ -132,10 +132,7 @@ namespace Rollback_Changelist
             }
             return result;
         }
+        #endregion
     }
-
-
-
-    #endregion
 
 }
